@@ -4,14 +4,14 @@ namespace Valratra.Meldavo.CRM.Shared.Validations
 {
     public static class DateTimeExtension
     {
-        public static int? CalculateAge(this DateTime? _this, DateTime? refDate = null)
+        public static int? CalculateAge(this DateTime? birthDate, DateTime? refDate = null)
         {
             int? age = null;
-            if (_this.HasValue && _this.Value > DateTime.MinValue)
+            if (birthDate.HasValue && birthDate.Value > DateTime.MinValue)
             {
                 var d = refDate ?? DateTime.Today;
-                age = d.Year - _this.Value.Year;
-                if (_this.Value.Date > d.AddYears(-(int)age))
+                age = d.Year - birthDate.Value.Year;
+                if (birthDate.Value.Date > d.AddYears(-(int)age))
                     age--;
             }
             return age;
