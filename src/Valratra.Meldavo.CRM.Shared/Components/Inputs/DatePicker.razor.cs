@@ -55,7 +55,7 @@ namespace Valratra.Meldavo.CRM.Shared.Components.Inputs
 
             var minYear = YearMin.Value.Year;
             var maxYear = YearMax.Value.Year;
-            var yearDifference = maxYear - YearMin.Value.Year;
+            var yearDifference = maxYear - minYear;
             Years = Enumerable.Range(minYear, yearDifference + 1).Select(x => (int?)x).Reverse().ToArray();
         }
 
@@ -152,8 +152,8 @@ namespace Valratra.Meldavo.CRM.Shared.Components.Inputs
             if (month is > 0)
             {
                 Value ??= DateTime.Now;
-                var differnce = month.Value - Value?.Month;
-                Value = Value?.AddMonths((int)differnce);
+                var difference = month.Value - Value?.Month;
+                Value = Value?.AddMonths((int)difference);
             }
 
         }
@@ -162,8 +162,8 @@ namespace Valratra.Meldavo.CRM.Shared.Components.Inputs
             if (year is > 0)
             {
                 Value ??= DateTime.Now;
-                var differnce = year.Value - Value?.Year;
-                Value = Value?.AddYears((int)differnce);
+                var difference = year.Value - Value?.Year;
+                Value = Value?.AddYears((int)difference);
             }
         }
     }
