@@ -63,7 +63,7 @@ namespace Valratra.Meldavo.CRM.Shared.Components.Inputs
 
         #endregion Rendering
 
-        #region Methodes
+        #region Methods
 
         protected override async Task OnParametersSetAsync()
         {
@@ -152,7 +152,7 @@ namespace Valratra.Meldavo.CRM.Shared.Components.Inputs
             await StripeInputHelper.ClearCardInput(JSRuntime, _ccCardReference);
         }
 
-        #endregion Methodes
+        #endregion Methods
 
          #region models
         public class ConfirmCardPaymentResponse
